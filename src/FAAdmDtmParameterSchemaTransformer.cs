@@ -40,14 +40,13 @@ namespace Welbetor.Transformer.Unknown
         {
             // The protocol list is stored but not used when writing the address.
             mActiveProtocols = activeProtocolId;
-            // Only the first device address is used. An empty DeviceAddresses list makes
-            // FirstOrDefault return null, and reading Address then throws.
-            String newAddr = newAddress.DeviceAddresses.FirstOrDefault().Address;
+            // Only the first device address is used; an empty DeviceAddresses list gives no address.
+            String newAddr = newAddress.DeviceAddresses.FirstOrDefault()?.Address;
             XElement root = GetRootFromXml(oldParameterDocument);
 
             XElement DtmDevice = GetElementWithCheck(root, NsParameters, "DtmDevice");
-            // The address is written only when DtmDevice, BusInformation, SlaveAddress and its
-            // slaveAddress attribute all exist; if any is absent the document comes back
+            // The address is written only when there is one and DtmDevice, BusInformation,
+            // SlaveAddress and its slaveAddress attribute all exist; else the document comes back
             // unchanged.
             if (DtmDevice != null)
             {
@@ -59,7 +58,7 @@ namespace Welbetor.Transformer.Unknown
                     if (SlaveAddress != null)
                     {
                         XAttribute slaveAddr = SlaveAddress.Attribute("slaveAddress");
-                        if (slaveAddr != null)
+                        if (slaveAddr != null && newAddr != null)
                         {
                             slaveAddr.SetValue(newAddr);
                         }

@@ -59,6 +59,8 @@ namespace Tests
             Assert.Equal(Document.Replace("\"5\"", "\"12\""), XElement.Parse(result).ToString(SaveOptions.DisableFormatting));
             string withoutSlave = Document.Replace(SlaveAddress, "");
             Assert.Equal(withoutSlave, XElement.Parse(transformer.ChangeAddress(withoutSlave, newAddress, null)).ToString(SaveOptions.DisableFormatting));
+            newAddress.DeviceAddresses.Clear();
+            Assert.Equal(Document, XElement.Parse(transformer.ChangeAddress(Document, newAddress, null)).ToString(SaveOptions.DisableFormatting));
         }
 
         [Fact]
