@@ -109,10 +109,10 @@ namespace Welbetor.Transformer.Unknown
             // The element is copied into an XmlDocument so the lookups can use XPath local-name()
             // tests, which match the elements whatever namespace they carry.
             XmlReader Reader = root.CreateReader();
-            XmlDocument ballsackfest = new XmlDocument();
-            ballsackfest.Load(Reader);
+            XmlDocument document = new XmlDocument();
+            document.Load(Reader);
 
-            XmlNodeList GUIDNodes = ballsackfest.SelectNodes("//*[local-name()='BusCategory']");
+            XmlNodeList GUIDNodes = document.SelectNodes("//*[local-name()='BusCategory']");
             foreach (XmlNode node in GUIDNodes)
             {
                 // Every BusCategory element must carry a busCategory attribute holding a GUID
@@ -130,13 +130,13 @@ namespace Welbetor.Transformer.Unknown
                 // Both lookups sit in one try: a missing SlaveAddress or DtmDevice node or
                 // attribute, or a slave address that is not an integer, skips the device address
                 // entirely and only logs the stack trace.
-                XmlNode SlaveAoddress = ballsackfest.SelectSingleNode("//*[local-name()='SlaveAddress']").Attributes.GetNamedItem("slaveAddress");
+                XmlNode SlaveAddress = document.SelectSingleNode("//*[local-name()='SlaveAddress']").Attributes.GetNamedItem("slaveAddress");
                 // The tag is looked up by its prefixed attribute name "fdt:tag", so it is found
                 // only when the document uses that prefix.
-                XmlNode DtmDeviceTAG = ballsackfest.SelectSingleNode("//*[local-name()='DtmDevice']").Attributes.GetNamedItem("fdt:tag"); //its hideous but SelectSingleNode() can't find it "hanging off" the root node
-                DeviceAddress<FAUnknownDeviceAddress> UNKADM = new DeviceAddress<FAUnknownDeviceAddress>();
-                UNKADM.ProtocolSpecificDeviceAddress = new FAUnknownDeviceAddress(DtmDeviceTAG.Value,int.Parse(SlaveAoddress.Value));
-                addressInfo.DeviceAddresses.Add(UNKADM);
+                XmlNode DtmDeviceTAG = document.SelectSingleNode("//*[local-name()='DtmDevice']").Attributes.GetNamedItem("fdt:tag"); //its hideous but SelectSingleNode() can't find it "hanging off" the root node
+                DeviceAddress<FAUnknownDeviceAddress> UnknownDeviceAddress = new DeviceAddress<FAUnknownDeviceAddress>();
+                UnknownDeviceAddress.ProtocolSpecificDeviceAddress = new FAUnknownDeviceAddress(DtmDeviceTAG.Value,int.Parse(SlaveAddress.Value));
+                addressInfo.DeviceAddresses.Add(UnknownDeviceAddress);
             }
             catch (Exception ex)
             {
