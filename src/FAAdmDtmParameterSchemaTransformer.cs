@@ -67,8 +67,7 @@ namespace Welbetor.Transformer.Unknown
             }
             // The full document text is logged on every call, so the log grows with the document
             // size.
-            string debug = root.ToString();
-            Logger.LogInternalMessage(InternalLogCategory.InterfaceActions, string.Format("DTM Parameter: {0}", debug), "Welbetor.Transformer.Unknown.FAUnknownDtmParameterSchemaTransformer", "ChangeAddress()");
+            Logger.LogInternalMessage(InternalLogCategory.InterfaceActions, string.Format("DTM Parameter: {0}", root.ToString()), "Welbetor.Transformer.Unknown.FAUnknownDtmParameterSchemaTransformer", "ChangeAddress()");
             return root.ToString();
         }
 
@@ -108,9 +107,8 @@ namespace Welbetor.Transformer.Unknown
 
             // The element is copied into an XmlDocument so the lookups can use XPath local-name()
             // tests, which match the elements whatever namespace they carry.
-            XmlReader Reader = root.CreateReader();
             XmlDocument document = new XmlDocument();
-            document.Load(Reader);
+            document.Load(root.CreateReader());
 
             XmlNodeList GUIDNodes = document.SelectNodes("//*[local-name()='BusCategory']");
             foreach (XmlNode node in GUIDNodes)
